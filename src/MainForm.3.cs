@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using AxWMPLib;
-using skincrafter;
 using ZenvaLio.webservice;
 using ZenvaLio.Messages;
 using ZenvaLio.ConfigurationWizard;
@@ -47,9 +46,8 @@ namespace ZenvaLio
 
 		private int adPlayIndex = 0;
 		private bool licenseOK = false;
-		private LicenseCollection licenses = null;
-		private AdCollection ads = null;
-		bool proxyErrorShown = false;
+		private ZenvaLio.webservice.LicenseCollection licenses = null;
+		private ZenvaLio.webservice.AdCollection ads = null;
 		private string adDir = "";
 		private int licenseType = 3;
 		private ZenvaLio.webservice.License license = null;
@@ -137,7 +135,7 @@ namespace ZenvaLio
 		private ManualResetEvent e_finishLogin = new ManualResetEvent(false);
 
 		private int updateTime = 1000;
-		private UpdateRequest updateData = new UpdateRequest();
+		private ZenvaLio.Messages.UpdateRequest updateData = new ZenvaLio.Messages.UpdateRequest();
 		private Thread updateThread = null;
 		private Thread loginThread = null;
 		private bool automaticUpdates = true;
@@ -929,9 +927,9 @@ namespace ZenvaLio
 					RegistryKey key= Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true); 		
 					if(key != null)
 					{
-						// baseDir has no trailing backslash after the constructor trims it, so
-						// this value is joined straight onto the folder name without a separator.
-						key.SetValue("ZenvaLio", baseDir+"ZenvaLio.exe -min");
+						// oldBaseDir is the program's folder (the application base directory, with its
+						// trailing separator), so the value names the program itself.
+						key.SetValue("ZenvaLio", oldBaseDir+"ZenvaLio.exe -min");
 						key.Close();
 					}
 					else

@@ -12,8 +12,6 @@ using System.Text;
 using Microsoft.Win32;
 using ZenvaLio.webservice;
 using ZenvaLio.Messages;
-using skincrafter.net;
-using zenvalio.Forms;
 
 namespace ZenvaLio
 {
@@ -519,7 +517,7 @@ namespace ZenvaLio
 			Log.WriteLine("LICENSE::UpdateThread service.Update");
 			_Debug("UpdateThread",req);
 
-			UpdateResponse resp = service.Update(req);
+			ZenvaLio.webservice.UpdateResponse resp = service.Update(req);
 
 			_Debug("UpdateThread",resp);
 
@@ -837,11 +835,11 @@ namespace ZenvaLio
 		private void DownloadAD( int id )
 		{
 			Log.WriteLine("LICENSE::DownloadAD id=" + id);
-			ADRequest req = new ADRequest();
+			ZenvaLio.webservice.ADRequest req = new ZenvaLio.webservice.ADRequest();
 			req.SessionKey = nextKey;
 			req.ID = id;
 
-			ADResponse resp = service.GetAD(req);
+			ZenvaLio.webservice.ADResponse resp = service.GetAD(req);
 
 			if ( resp.Status != (int)Status.OK ) 
 				return;
@@ -869,7 +867,7 @@ namespace ZenvaLio
 
 			for ( int i = 0; i < ads.Count; ++i )
 			{
-				Ad ad = ads.Items[i];
+				ZenvaLio.webservice.Ad ad = ads.Items[i];
 				string fileName = adDir + "\\" + ad.ID;
 
 
@@ -929,9 +927,9 @@ namespace ZenvaLio
 			}
 		}
 
-		private int GetAdPriority( Ad ad )
+		private int GetAdPriority( ZenvaLio.webservice.Ad ad )
 		{
-			Interval interval = null;
+			ZenvaLio.webservice.Interval interval = null;
 
 			for ( int i = 0; i < ad.Intervals.Count; ++i )
 			{

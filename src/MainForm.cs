@@ -7,10 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Web.Services;
 using Microsoft.Win32;
-using WindowsApplication1;
-using skypeMonitor;
-using ZenvaLioSoftADC;
-using ColorSystray;
 
 
 
@@ -31,7 +27,7 @@ namespace ZenvaLio
         public const int S_OUTGOING_CALL = 7;
         public const int S_RINGING = 8;
         public const int S_BEFORECALL = 9;
-        public const int S_PLAYIDENFIEDTAG = 10;
+        public const int S_PLAYIDENTIFIEDTAG = 10;
 
         /// <summary>
         /// Contact status codes, kept as plain ints.

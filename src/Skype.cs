@@ -605,7 +605,7 @@ public class Skype: IDisposable
                     if (SkypeAuthorizedEvent != null) 
                         SkypeAuthorizedEvent();
                     attached = true;
-                    Command("#zenvalio PROTOCOL 6");
+                    Command("#bluebell PROTOCOL 6");
                 }
                 break;
             case SkypeAttachStatus.NotAvailable:
@@ -631,14 +631,14 @@ public class Skype: IDisposable
         #region Check incoming multiple concurrent calls
         // While another call is active, a further incoming call is rejected at once and raises no
         // event.
-        if ((callManager.ActiveCount > 1) && (callManager.GetCallType(call_id) == CallType.Incoming))
+        if ((callManager.ActiveCount > 1) && (callManager.GetCallType(call_id) == (int)CallType.Incoming))
         {
             RejectCall(call_id);
             return;
         }
         #endregion
 
-        if (callManager.GetCallType(call_id) == CallType.Incoming)
+        if (callManager.GetCallType(call_id) == (int)CallType.Incoming)
         {
             if (SkypeIncomingCallEvent != null)
             {
@@ -855,7 +855,7 @@ public class Skype: IDisposable
             CallType call_type = CallType.Unknown;
             if (arr[2].StartsWith("INCOMING")) call_type = CallType.Incoming;
             if (arr[2].StartsWith("OUTGOING")) call_type = CallType.Outgoing;
-            callManager.UpdateCallType(call_id, call_type);
+            callManager.UpdateCallType(call_id, (int)call_type);
             // TYPE and PARTNER_HANDLE can arrive in either order. The call is checked only once
             // both have been recorded.
             if (callManager.CallDataCompleted(call_id))
