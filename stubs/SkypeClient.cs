@@ -4,7 +4,8 @@
 // reply format with the #tag echoed, keeps the state of calls, audio devices and contacts, and
 // raises SkypeAttach and SkypeResponse on the UI thread (a hidden window, posted with
 // BeginInvoke), as Skype's window messages would arrive.
-// The far side comes in as lines on standard input (or FarSide):
+// The far side comes in as lines on standard input (not read when ZENVALIO_SKYPE_STDIN is 0), or
+// through FarSide:
 //   allow | refuse                   answer a pending authorisation
 //   ring <contact>                   the contact calls in
 //   answer | hangup [call]           the other side answers / ends the call (default: the latest)
@@ -15,6 +16,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -46,7 +48,7 @@ namespace ZenvaLio
 		{
 			CreateHandle();
 			current = this;
-			if (farSide == null)
+			if (farSide == null && Environment.GetEnvironmentVariable("ZENVALIO_SKYPE_STDIN") != "0")
 			{
 				farSide = new Thread(new ThreadStart(ReadStandardInput));
 				farSide.Name = "SkypeFarSide";
@@ -55,12 +57,25 @@ namespace ZenvaLio
 			}
 		}
 
+		[DllImport("libc")]
+		private static extern int poll(int[] fds, int count, int timeout);
+
+		/// <summary>
+		/// Waits for input with poll, so that a thread blocked in read does not hold up Mono's exit.
+		/// </summary>
 		private static void ReadStandardInput()
 		{
-			string line;
-			while ((line = Console.In.ReadLine()) != null)
-				if (current != null)
+			// struct pollfd for fd 0, events POLLIN
+			int[] fds = { 0, 1 };
+			string line = "";
+			while (line != null && poll(fds, 1, 200) >= 0)
+			{
+				if ((fds[1] >> 16) == 0)
+					continue;
+				line = Console.In.ReadLine();
+				if (line != null && current != null)
 					current.FarSide(line);
+			}
 		}
 
 		#region Link
