@@ -30,14 +30,17 @@ namespace ZenvaLio.Tests
 		private Thread ui;
 
 		/// <summary>
-		/// fresh: no profiles and no saved settings, as on first use.
+		/// fresh: no profiles and no saved settings, as on first use; headset: the account's profile
+		/// chooses it and the Bluetooth audio device.
 		/// </summary>
-		public Program(string account = null, bool minimized = false, bool fresh = true)
+		public Program(string account = null, bool minimized = false, bool fresh = true, string headset = null)
 		{
 			if (fresh && Directory.Exists(Data + "/profiles"))
 				Directory.Delete(Data + "/profiles", true);
 			if (fresh)
 				Registry.CurrentUser.DeleteSubKeyTree("Software\\Zenvalio", false);
+			if (headset != null)
+				Profile("Bluetooth Audio", headset);
 			Directory.CreateDirectory(Data);
 			if (Directory.Exists(Speaker))
 				Directory.Delete(Speaker, true);
@@ -65,6 +68,8 @@ namespace ZenvaLio.Tests
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.Start();
 			created.WaitOne();
+			while (!Form.IsHandleCreated && ui.IsAlive)
+				Thread.Sleep(50);
 		}
 
 		private static string FindStubs()
@@ -109,7 +114,7 @@ namespace ZenvaLio.Tests
 		/// <summary>
 		/// The account's profile as zenvalio writes it (version 2), so that it starts configured.
 		/// </summary>
-		public static void Profile(string audioDevice, string headset)
+		private static void Profile(string audioDevice, string headset)
 		{
 			Directory.CreateDirectory(Data + "/profiles/echo.demo");
 			using (BinaryWriter writer = new BinaryWriter(File.Create(Data + "/profiles/echo.demo/config")))
@@ -220,7 +225,7 @@ namespace ZenvaLio.Tests
 		/// </summary>
 		public static void Headset(string line)
 		{
-			using (StreamWriter fifo = new StreamWriter(Data + "/headset", true))
+			using (StreamWriter fifo = new StreamWriter(new FileStream(Data + "/headset", FileMode.Open, FileAccess.Write)))
 				fifo.WriteLine(line);
 		}
 
