@@ -125,10 +125,9 @@ int bt_initialize(long hwnd)
 	char *list, *item, *save = NULL;
 
 	pthread_mutex_lock(&lock);
-	if (display == NULL) {
-		XInitThreads();
+	/* A display of its own, used only under the lock (XInitThreads would come too late here). */
+	if (display == NULL)
 		display = XOpenDisplay(NULL);
-	}
 	if (display == NULL) {
 		strcpy(last_error, "The Bluetooth stack cannot reach the window system");
 		pthread_mutex_unlock(&lock);

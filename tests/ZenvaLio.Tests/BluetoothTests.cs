@@ -35,7 +35,7 @@ namespace ZenvaLio.Tests
 					if (!(dialog is RepairForm))
 						return false;
 					repairShown = true;
-					((Button)dialog.Controls.Find("b_repair", false)[0]).PerformClick();
+					Program.Click(dialog, "b_repair");
 					return true;
 				};
 				program.OnUi(() => ((StatusBarPanel)program.Get("bluetoothStatus")).Text = "");

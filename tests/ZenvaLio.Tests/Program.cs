@@ -28,6 +28,7 @@ namespace ZenvaLio.Tests
 		public Func<Form, bool> OnDialog = null;
 		public readonly string Speaker = Data + "/speaker";
 		private Thread ui;
+		private readonly List<Form> answered = new List<Form>();
 
 		/// <summary>
 		/// fresh: no profiles and no saved settings, as on first use; headset: the account's profile
@@ -84,8 +85,9 @@ namespace ZenvaLio.Tests
 		{
 			foreach (Form dialog in new List<Form>(GetOpenForms()))
 			{
-				if (dialog == Form || !dialog.Visible || !dialog.Modal)
+				if (dialog == Form || !dialog.Visible || !dialog.Modal || answered.Contains(dialog))
 					continue;
+				answered.Add(dialog);
 				if (OnDialog != null && OnDialog(dialog))
 					continue;
 				FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -144,6 +146,14 @@ namespace ZenvaLio.Tests
 		public object Call(string method, params object[] args)
 		{
 			return Form.Invoke(new Func<object>(() => typeof(MainForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, Array.ConvertAll(args, a => a.GetType()), null).Invoke(Form, args)));
+		}
+
+		/// <summary>
+		/// Clicks the button of that name on a dialog.
+		/// </summary>
+		public static void Click(Form dialog, string button)
+		{
+			((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
 		}
 
 		public T Control<T>(string field) where T : Control
@@ -230,12 +240,15 @@ namespace ZenvaLio.Tests
 		}
 
 		/// <summary>
-		/// As the program does after a good login: licenseOK set and the Bluetooth stack started.
+		/// As the program does after a good login (StartBT): licenseOK set and the Bluetooth stack
+		/// started. StartBT's own configure thread is left out: the stack's first "available"
+		/// message starts it again at once, and Mono can hang aborting that thread while it fills
+		/// the headset list.
 		/// </summary>
 		public void BehindLicence()
 		{
 			Set("licenseOK", true);
-			Call("StartBT");
+			Call("BtInitialize");
 		}
 
 		public void Dispose()
