@@ -32,9 +32,10 @@ namespace ZenvaLio.Tests
 
 		/// <summary>
 		/// fresh: no profiles and no saved settings, as on first use; headset: the account's profile
-		/// chooses it and the Bluetooth audio device.
+		/// chooses it and the Bluetooth audio device; tagged: contacts with a voice tag (their first
+		/// name spoken).
 		/// </summary>
-		public Program(string account = null, bool minimized = false, bool fresh = true, string headset = null)
+		public Program(string account = null, bool minimized = false, bool fresh = true, string headset = null, params string[] tagged)
 		{
 			if (fresh && Directory.Exists(Data + "/profiles"))
 				Directory.Delete(Data + "/profiles", true);
@@ -42,6 +43,13 @@ namespace ZenvaLio.Tests
 				Registry.CurrentUser.DeleteSubKeyTree("Software\\Zenvalio", false);
 			if (headset != null)
 				Profile("Bluetooth Audio", headset);
+			foreach (string id in tagged)
+			{
+				string tag = Data + "/profiles/echo.demo/" + id;
+				Speech.Say(id.Split('.')[0], tag + ".wav");
+				if (Bluetooth.Create(tag + ".wav", Configuration.SilenceDuration) != Bluetooth.SE_SUCCESS)
+					throw new Exception("No voice tag for " + id);
+			}
 			Directory.CreateDirectory(Data);
 			if (Directory.Exists(Speaker))
 				Directory.Delete(Speaker, true);
