@@ -84,7 +84,15 @@ namespace ZenvaLio
 		{
 			try
 			{
-				Process.Start(url);
+				try
+				{
+					Process.Start(url);
+				}
+				catch(System.ComponentModel.Win32Exception)
+				{
+					// Without a shell handler for web pages (Mono), the desktop's opener opens it.
+					Process.Start("xdg-open",url);
+				}
 			}
 			catch(Exception e)
 			{
