@@ -208,6 +208,8 @@ namespace ZenvaLio
 		private string Answer(string[] a)
 		{
 			string command = string.Join(" ", a);
+			if (a.Length < 2)
+				return "ERROR 2 Unknown command";
 			if (a[0] == "PROTOCOL")
 				return "PROTOCOL " + Math.Min(int.Parse(a[1]), protocol);
 			if (command == "GET CURRENTUSERHANDLE")
@@ -220,7 +222,7 @@ namespace ZenvaLio
 				return "GROUP " + a[2] + " " + a[3] + " " + (a[3] == "TYPE" ? (a[2] == "1" ? "ALL_USERS" : "ONLINE_FRIENDS") : Members(a[2] == "1"));
 			if (a[0] == "GET" && a[1] == "USER" && a.Length == 4 && users.Contains(a[2]))
 				return "USER " + a[2] + " " + a[3] + " " + Utf8Bytes((string)((Hashtable)users[a[2]])[a[3]]);
-			if (a[0] == "SET" && a[1].StartsWith("AUDIO_") || a[1] == "RINGER")
+			if (a[0] == "SET" && (a[1].StartsWith("AUDIO_") || a[1] == "RINGER"))
 			{
 				devices[a[1]] = a.Length > 2 ? command.Substring(5 + a[1].Length) : "";
 				return a[1] + " " + devices[a[1]];
