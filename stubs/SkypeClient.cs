@@ -60,21 +60,35 @@ namespace ZenvaLio
 		[DllImport("libc")]
 		private static extern int poll(int[] fds, int count, int timeout);
 
+		[DllImport("libc")]
+		private static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
+
 		/// <summary>
-		/// Waits for input with poll, so that a thread blocked in read does not hold up Mono's exit.
+		/// Reads standard input with poll and read, so that no thread blocked in a read holds up
+		/// Mono's exit, and no line waits in a reader's buffer.
 		/// </summary>
 		private static void ReadStandardInput()
 		{
 			// struct pollfd for fd 0, events POLLIN
 			int[] fds = { 0, 1 };
-			string line = "";
-			while (line != null && poll(fds, 1, 200) >= 0)
+			byte[] buffer = new byte[4096];
+			StringBuilder line = new StringBuilder();
+			while (true)
 			{
-				if ((fds[1] >> 16) == 0)
+				// Nothing yet, or interrupted by the runtime's signals: wait again.
+				if (poll(fds, 1, 200) <= 0)
 					continue;
-				line = Console.In.ReadLine();
-				if (line != null && current != null)
-					current.FarSide(line);
+				int n = (int)read(0, buffer, (IntPtr)buffer.Length);
+				if (n <= 0)
+					return;
+				line.Append(Encoding.UTF8.GetString(buffer, 0, n));
+				for (int end = line.ToString().IndexOf('\n'); end != -1; end = line.ToString().IndexOf('\n'))
+				{
+					string text = line.ToString(0, end).TrimEnd('\r');
+					line.Remove(0, end + 1);
+					if (current != null)
+						current.FarSide(text);
+				}
 			}
 		}
 
