@@ -1357,7 +1357,7 @@ namespace ZenvaLio
 		}
 		private void WaitRecordErrorStop()
 		{
-			bt.AudioManager.Release(-3); 
+			bt.AudioManager.Release(-state); 
 			SetState(States.Idle);
 		}
 

@@ -62,6 +62,12 @@ namespace ZenvaLio.Tests
 		{
 			using (Program program = Start())
 			{
+				// A silent microphone: the recording device never gets ready.
+				Select(program, "Bob Stone");
+				program.OnUi(() => program.Control<Button>("b_controlRecord").PerformClick());
+				Assert.True(program.WaitFor(() => program.Messages.Contains("Error: Recording device is not ready, please try again."), 60));
+				Assert.True(program.WaitFor(() => (int)program.Get("state") == MainForm.S_STANDBY));
+
 				Speech.Noise(Microphone, 8);
 				Select(program, "Bob Stone");
 				program.OnUi(() => program.Control<Button>("b_controlRecord").PerformClick());
