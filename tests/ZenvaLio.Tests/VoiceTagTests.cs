@@ -102,6 +102,12 @@ namespace ZenvaLio.Tests
 		{
 			using (Program program = Start("alice.walker", "bob.stone", "carol.king"))
 			{
+				// A name without a tag: the error sound and the advice, no call.
+				Speech.Say("Zachary", Microphone, 130, 65, "en+m3");
+				Program.Headset("button");
+				Assert.True(program.WaitFor(() => program.Control<Label>("helpLabel").Text.StartsWith("Speak clearly. Avoid"), 40));
+				Assert.True(program.WaitFor(() => (int)program.Get("state") == MainForm.S_STANDBY && ((Skype)program.Get("skype")).CallManager.ActiveCount == 0));
+
 				Speech.Say("Bob", Microphone, 130, 65, "en+m3");
 				Program.Headset("button");
 				Assert.True(program.WaitFor(() => ((Skype)program.Get("skype")).CallManager.ActiveCount == 1, 40));
