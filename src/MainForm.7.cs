@@ -32,7 +32,10 @@ namespace ZenvaLio
 					if(m_width>0 && m_height>0)
 					{
 						StartPosition=FormStartPosition.Manual;
-						Bounds=new Rectangle(m_left,m_top,m_width,m_height);
+						Location=new Point(m_left,m_top);
+						// The form is scaled by AutoScaleBaseSize when it loads; the saved size is already scaled.
+						Rectangle bounds=new Rectangle(m_left,m_top,m_width,m_height);
+						Load+=delegate{Bounds=bounds;};
 					}
 					skin=(string)regKey.GetValue("Skin","");
 					cb_disableBBSounds.Checked=Convert.ToInt32(regKey.GetValue("DisableSounds",0))==1;

@@ -78,7 +78,7 @@ namespace ZenvaLio.Tests
 				Assert.False((bool)program.Get("automaticUpdates"));
 				Assert.True(program.Control<CheckBox>("cb_disableBBSounds").Checked);
 				Assert.Equal("ZenvaLio.Skins.default", program.Control<ComboBox>("cb_skin").Text);
-				Assert.Equal(new System.Drawing.Point(40, 30), program.Form.Location);
+				Assert.Equal(new System.Drawing.Rectangle(40, 30, 820, 560), program.Form.Bounds);
 			}
 		}
 
