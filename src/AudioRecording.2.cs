@@ -90,12 +90,10 @@ namespace ZenvaLio
 				re[k] = spectrum[k].Real * gain;
 				im[k] = spectrum[k].Imaginary * gain;
 			}
-			// x[t] = 1/n sum (re[k] cos - im[k] sin), from two real inverse transforms.
-			Complex[] a = FFT.ComplexArray(FFT.Transform(re, 1));
-			Complex[] b = FFT.ComplexArray(FFT.Transform(im, 1));
+			FFT.Transform(re, im, 1);
 			Complex[] samples = new Complex[n];
 			for (int t = 0; t < n; t++)
-				samples[t] = new Complex(a[t].Real - b[t].Imaginary, 0);
+				samples[t] = new Complex(re[t] / n, 0);
 			return samples;
 		}
 	}

@@ -57,9 +57,9 @@ namespace ZenvaLio
 		}
 
 		/// <summary>
-		/// In place: radix 2 while the length is even, a plain DFT on the odd rest.
+		/// In place and unscaled: radix 2 while the length is even, a plain DFT on the odd rest.
 		/// </summary>
-		private static void Transform(double[] re, double[] im, int sign)
+		internal static void Transform(double[] re, double[] im, int sign)
 		{
 			int n = re.Length;
 			if (n <= 1)
