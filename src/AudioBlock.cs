@@ -79,7 +79,8 @@ namespace ZenvaLio
 			}
 			catch (System.IO.IOException )
 			{
-				size = 0;
+				this.size = 0;
+				data = new byte[0];
 			}
 		}
 
@@ -92,7 +93,7 @@ namespace ZenvaLio
 		/// Only the buffer is replaced and Size keeps its old value, so the stream should hold the
 		/// same number of bytes.
 		/// </summary>
-		public void CopyData(MemoryStream stream)
+		public virtual void CopyData(MemoryStream stream)
 		{
 			data = stream.ToArray();
 		}
@@ -127,6 +128,15 @@ namespace ZenvaLio
 
 		private MemoryStream stream = null;
 		private BinaryReader reader = null;
+
+		/// <summary>
+		/// The reader is built again over the new buffer on the next GetValue.
+		/// </summary>
+		public override void CopyData(MemoryStream stream)
+		{
+			base.CopyData(stream);
+			this.stream = null;
+		}
 
 		/// <summary>
 		/// index is a byte offset, not a sample number, and must be even and at most Size-2. The

@@ -170,6 +170,15 @@ namespace ZenvaLio
 					sendevent = true;
 					state = S_INIT;
 				}
+
+				// A request came in while the stop was pending: its users stay and the link starts
+				// again.
+				if (state == S_RESTART_AUDIO)
+				{
+					bt.StartAudio();
+					state = S_START_REQUESTED;
+					return;
+				}
 			}
 
 			if (sendevent)
@@ -213,6 +222,9 @@ namespace ZenvaLio
 
 		private void BroadcastEvent(int evCode)
 		{
+			ArrayList users;
+			lock (this)
+				users = (ArrayList)this.users.Clone();
 			for (int i=0;i<users.Count;i++)
 			{
 				AudioUser user = (AudioUser)users[i];
@@ -223,11 +235,18 @@ namespace ZenvaLio
 
 		private void GraceThread()
 		{
-			// WaitOne returns false on timeout, so only an uncancelled wait stops the audio.
+			// WaitOne returns false on timeout, so only an uncancelled wait stops the audio. A
+			// Request that cancels it as the wait ends is seen under the lock.
 			if (!stopGraceThread.WaitOne(GraceTime*1000,false))
 			{
-				bt.StopAudio();
-				state = S_STOP_REQUESTED;
+				lock (this)
+				{
+					if (!stopGraceThread.WaitOne(0,false))
+					{
+						bt.StopAudio();
+						state = S_STOP_REQUESTED;
+					}
+				}
 			}
 
 			graceThread = null;

@@ -222,15 +222,21 @@ namespace ZenvaLio
 			FileStream stream = new FileStream(filename,FileMode.Create,FileAccess.Write);
 			BinaryWriter writer = new BinaryWriter(stream);
 
-			if (wavheader)
-				WriteWAVHeader(writer);
+			try
+			{
+				if (wavheader)
+					WriteWAVHeader(writer);
 
-			for (int i=0;i<Count;i++)
-				this[i].Write(writer);
+				for (int i=0;i<Count;i++)
+					this[i].Write(writer);
 
-			writer.Flush();
-			writer.Close();
-			stream.Close();
+				writer.Flush();
+			}
+			finally
+			{
+				writer.Close();
+				stream.Close();
+			}
 		}
 
 		private void WriteWAVHeader(BinaryWriter writer)

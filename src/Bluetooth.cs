@@ -260,7 +260,11 @@ namespace ZenvaLio
 			//Perform native initialization
 			if( !bt_initialize( bt_client.Handle ) )
 			{
-				throw new BluetoothException(this.LastErrorText);
+				BluetoothException error = new BluetoothException(this.LastErrorText);
+				bt_client.Dispose();
+				audioManager.Dispose();
+				Marshal.FreeHGlobal(errorPtr);
+				throw error;
 			}
 		}
 

@@ -761,13 +761,13 @@ namespace ZenvaLio
 				if(!configured)
 				{
 					// default to autorun
-					cb_autorun.Checked=true;
+					Invoke(new MethodDelegate(delegate { cb_autorun.Checked=true; }));
 
 					if(!bt_notstarted)
 					{
-						// The wizard needs the UI thread, so it is posted with BeginInvoke and
-						// this worker thread ends here.
-						nm_show_Click(this,null);
+						// The window and the wizard need the UI thread, so they are posted with
+						// BeginInvoke and this worker thread ends here.
+						BeginInvoke(new EventHandler(nm_show_Click),new object[]{this,null});
 						BeginInvoke(new MethodDelegate(RunWizard));
 						return; // this will end this thread
 					}
@@ -805,6 +805,7 @@ namespace ZenvaLio
 			if(skypeID=="")
 				return;
 			configured=false;
+			FileStream fs=null;
 			try
 			{
 				if(Directory.Exists(profileDir))
@@ -812,7 +813,7 @@ namespace ZenvaLio
 					// read the config file if it exists
 					if(File.Exists(profileDir + "\\config"))
 					{
-						FileStream fs=new FileStream(profileDir + "\\config",FileMode.Open, FileAccess.Read);
+						fs=new FileStream(profileDir + "\\config",FileMode.Open, FileAccess.Read);
 						BinaryReader reader=new BinaryReader(fs);
 
 						// check the magic number
@@ -871,6 +872,8 @@ namespace ZenvaLio
 			catch(IOException e)
 			{
 				Log.WriteLine("LoadProfile Exception:"+e.ToString());
+				if(fs!=null)
+					fs.Close();
 			}
 			skype.ManageAudio=manageSkypeAudio;
 		}
@@ -884,9 +887,10 @@ namespace ZenvaLio
 			if(!Directory.Exists(profileDir))
 				Directory.CreateDirectory(profileDir);
 
+			FileStream		 fs=null;
 			try
 			{
-				FileStream		 fs=new FileStream(profileDir + "\\config",FileMode.Create,FileAccess.Write);
+				fs=new FileStream(profileDir + "\\config",FileMode.Create,FileAccess.Write);
 				BinaryWriter	writer=new BinaryWriter(fs);
 				writer.Write(ProfileMagic);
 				int version=2;
@@ -905,6 +909,8 @@ namespace ZenvaLio
 			catch(IOException e)
 			{
 				Log.WriteLine("SaveProfile Exception:"+e.ToString());
+				if(fs!=null)
+					fs.Close();
 			}
 		}
 

@@ -984,6 +984,10 @@ namespace ZenvaLio
 				}
 			}
 
+			// No ad is due now: -1, as GetAdPriority gives for an ad outside its intervals.
+			if ( ids.Count == 0 )
+				return -1;
+
 			if ( adPlayIndex >= ids.Count )
 				adPlayIndex = 0;
 

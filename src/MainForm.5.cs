@@ -353,6 +353,7 @@ namespace ZenvaLio
 						{
 												
 						}
+						contacts[user_id].VoiceTag=false;
 					}
 				}
 			}
@@ -833,6 +834,7 @@ namespace ZenvaLio
 	
 				ShowErrorForm dlg=new ShowErrorForm(info);
 				dlg.ShowDialog();
+				WaitRecordErrorStop();
 				
 			}
 		}
@@ -965,9 +967,13 @@ namespace ZenvaLio
 			
 			reader = new System.IO.BinaryReader(stream);
 
-			// If the header cannot be read, playback never starts and playFinished is not called.
+			// If the header cannot be read, playback ends at once: the file is closed and
+			// playFinished runs.
 			if (!AudioRecording.ReadWAVHeader(reader,out play_srate,out play_bps,out play_scount))
+			{
+				StopPlay(false);
 				return;
+			}
 
 
 			if (play_bps ==8)
@@ -1026,13 +1032,13 @@ namespace ZenvaLio
 			{
 				for (int i=block.Size;i<size;i++)
 				{
-					if (Configuration.BitsPerSample ==8)
+					if (play_bps ==8)
 						playBuffer[i]=127;
 					else
 						if (i%2==0)
 							playBuffer[i]=0;
 						else
-							playBuffer[i]=1;
+							playBuffer[i]=0;
 				}
 			}
 				

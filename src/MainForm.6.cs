@@ -399,54 +399,61 @@ namespace ZenvaLio
             if ( bt == null )
                 return;
             string id = "";
-            // Index 0 is the "[select headset]" placeholder, so headset i sits at combo index i +
-            // 1.
-            if ( cb_headset . SelectedIndex != - 1 && cb_headset . SelectedIndex != 0 )
-                id = bt . Headsets [ cb_headset . SelectedIndex - 1 ] . Address;
-            DisableHeadsetCombo ( );
+            // The search runs on this worker thread; the combo is filled on the UI thread.
+            Invoke ( new MethodDelegate ( delegate
+            {
+                // Index 0 is the "[select headset]" placeholder, so headset i sits at combo index
+                // i + 1.
+                if ( cb_headset . SelectedIndex != - 1 && cb_headset . SelectedIndex != 0 )
+                    id = bt . Headsets [ cb_headset . SelectedIndex - 1 ] . Address;
+                DisableHeadsetCombo ( );
+            } ) );
             bt . SearchHeadsets ( );
-            cb_headset . Items . Clear ( );
-            cb_headset . Items . Add ( "[select headset]" );
-            //already disposed ... don't know how
-            if ( bt == null )
-                return;
-            for ( int i = 0 ; i < bt . Headsets . Count ; ++ i )
+            Invoke ( new MethodDelegate ( delegate
             {
-                string s = "";
-                if ( bt . Headsets [ i ] . Name == "" )
-                    s = bt . Headsets [ i ] . Address;
-                else
-                    s = bt . Headsets [ i ] . Name + "(" + bt . Headsets [ i ] . Address + ")";
-                cb_headset . Items . Add ( s );
-                // A headset chosen in the combo but not yet applied takes precedence over the
-                // saved HeadsetAddress.
-                if ( id != "" )
+                cb_headset . Items . Clear ( );
+                cb_headset . Items . Add ( "[select headset]" );
+                //already disposed ... don't know how
+                if ( bt == null )
+                    return;
+                for ( int i = 0 ; i < bt . Headsets . Count ; ++ i )
                 {
-                    if ( bt . Headsets [ i ] . Address == id )
-                        cb_headset . SelectedIndex = i + 1;
+                    string s = "";
+                    if ( bt . Headsets [ i ] . Name == "" )
+                        s = bt . Headsets [ i ] . Address;
+                    else
+                        s = bt . Headsets [ i ] . Name + "(" + bt . Headsets [ i ] . Address + ")";
+                    cb_headset . Items . Add ( s );
+                    // A headset chosen in the combo but not yet applied takes precedence over the
+                    // saved HeadsetAddress.
+                    if ( id != "" )
+                    {
+                        if ( bt . Headsets [ i ] . Address == id )
+                            cb_headset . SelectedIndex = i + 1;
+                    }
+                    else
+                    {
+                        if ( bt . Headsets [ i ] . Address == HeadsetAddress )
+                            cb_headset . SelectedIndex = i + 1;
+                    }
                 }
-                else
+                if ( cb_headset . SelectedIndex == - 1 )
+                    cb_headset . SelectedIndex = 0;
+                cb_headset . Update ( );
+                EnableHeadsetCombo ( );
+                // The pairing prompt is shown at most once per run, and only while the settings tab
+                // is visible.
+                if ( bt . Headsets . Count == 0 && bt . DeviceAvailable && tabControl . SelectedTab == userPrefPage && ! askPairingShown )
                 {
-                    if ( bt . Headsets [ i ] . Address == HeadsetAddress )
-                        cb_headset . SelectedIndex = i + 1;
+                    askPairingShown = true;
+                    // The dialog is bracketed by AddAdditionalThread and DeleteAdditionalThread
+                    // while the search thread waits on it.
+                    sc . AddAdditionalThread ( );
+                    if ( MessageBox . Show ( this , "No paired headset found. Would you like to run pairing wizard now?" , "No headset" , MessageBoxButtons.YesNo , MessageBoxIcon.Warning ) == DialogResult . Yes )
+                        Bluetooth . BTPairingWizard ( );
+                    sc . DeleteAdditionalThread ( );
                 }
-            }
-            if ( cb_headset . SelectedIndex == - 1 )
-                cb_headset . SelectedIndex = 0;
-            cb_headset . Update ( );
-            EnableHeadsetCombo ( );
-            // The pairing prompt is shown at most once per run, and only while the settings tab is
-            // visible.
-            if ( bt . Headsets . Count == 0 && bt . DeviceAvailable && tabControl . SelectedTab == userPrefPage && ! askPairingShown )
-            {
-                askPairingShown = true;
-                // The dialog is bracketed by AddAdditionalThread and DeleteAdditionalThread
-                // because it is shown from the search thread.
-                sc . AddAdditionalThread ( );
-                if ( MessageBox . Show ( this , "No paired headset found. Would you like to run pairing wizard now?" , "No headset" , MessageBoxButtons.YesNo , MessageBoxIcon.Warning ) == DialogResult . Yes )
-                    Bluetooth . BTPairingWizard ( );
-                sc . DeleteAdditionalThread ( );
-            }
+            } ) );
         }
 
         private void FillAudioDevicesCombo ( )
@@ -682,14 +689,14 @@ namespace ZenvaLio
                 return;
 
             AudioBlock block;
-            if ( play_bps == 8 )
+            if ( s_bps == 8 )
                 block = new AudioBlock8 ( audioReader , size );
             else
                 block = new AudioBlock16 ( audioReader , size );
             block . CopyTo ( ref soundBuffer );
 
-            // A short final block is padded with fixed filler bytes up to the requested size, so
-            // the player always receives a full buffer.
+            // A short final block is padded with silence up to the requested size, so the player
+            // always receives a full buffer.
             if ( block . Size < size )
             {
                 for ( int i = block . Size; i < size; ++ i )
@@ -703,7 +710,7 @@ namespace ZenvaLio
                         if (i % 2 == 0)
                             soundBuffer[i] = ( 0 );
                         else
-                            soundBuffer[i] = ( 1 );
+                            soundBuffer[i] = ( 0 );
                     }
                 }
             }
@@ -1014,7 +1021,8 @@ namespace ZenvaLio
             SetBTStatusText ( "HeadSet: connected" );
             SetContextHelp(12);
             SetState(1);
-            skype.SwitchToDefault ( );
+            if ( skype != null )
+                skype.SwitchToDefault ( );
             if ( i_green != null )
             {
                 notifyIcon.Icon = i_green;
@@ -1051,7 +1059,8 @@ namespace ZenvaLio
             if ( skype != null )
                 skype . StopCalls ( );
             SetState ( 1 );
-            skype . SwitchToDefault ( );
+            if ( skype != null )
+                skype . SwitchToDefault ( );
             if ( i_green != null )
             {
                 notifyIcon.Icon = i_green;

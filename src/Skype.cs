@@ -510,11 +510,13 @@ public class Skype: IDisposable
     }
 
     /// <summary>
-    /// Both events are reset before the thread starts. A stale signal from a previous run would
-    /// otherwise end the new thread or skip a timeout at once.
+    /// A ping thread still running (a reload after CONNECTING) is stopped first. Both events are
+    /// reset before the thread starts. A stale signal from a previous run would otherwise end the
+    /// new thread or skip a timeout at once.
     /// </summary>
     private void StartPingThread()
     {
+        StopPingThread();
         pingReceived.Reset();
         finishPing.Reset();
         pingThread = new Thread(new ThreadStart(PingThread));
@@ -1245,6 +1247,7 @@ public class Skype: IDisposable
 
     public void Dispose()
     {
+        StopPingThread();
         skypeClient.Dispose();
     }
 

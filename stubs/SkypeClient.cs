@@ -12,7 +12,8 @@
 //   user <contact> <PROPERTY> <value> a contact changes: ONLINESTATUS, DISPLAYNAME, IS_CF_ACTIVE,
 //                                    CAN_LEAVE_VM, BUDDYSTATUS, ISBLOCKED
 //   add <contact line of the account> a new contact is authorised
-//   signout | signin                 Skype signs out and back in
+//   signout | signin                 Skype signs out / in (CONNECTING, then ONLINE; while online,
+//                                    as when the link drops and comes back)
 using System;
 using System.Collections;
 using System.IO;
@@ -341,6 +342,8 @@ namespace ZenvaLio
 				else if (a[0] == "signout" || a[0] == "signin")
 				{
 					online = a[0] == "signin";
+					if (online)
+						Notify("CONNSTATUS CONNECTING");
 					Notify("CONNSTATUS " + (online ? "ONLINE" : "LOGGEDOUT"));
 				}
 			}

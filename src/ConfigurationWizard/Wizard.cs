@@ -46,9 +46,11 @@ namespace ZenvaLio.ConfigurationWizard {
 
 				if (stepForm != null){
 					this.stepForm.Icon = mainForm.Icon;
-					if (this.stepForm.ShowDialog() != System.Windows.Forms.DialogResult.OK){
-						// The user pressed a cancel,close or etc., so return
-						return;
+					using (this.stepForm){
+						if (this.stepForm.ShowDialog() != System.Windows.Forms.DialogResult.OK){
+							// The user pressed a cancel,close or etc., so return
+							return;
+						}
 					}
 				} 
 				else {

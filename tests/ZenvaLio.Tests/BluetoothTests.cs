@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -50,6 +52,22 @@ namespace ZenvaLio.Tests
 				Assert.Equal("BT Device Disconnected", program.Status("bluetoothStatus"));
 				Program.Headset("dongle in");
 				Assert.True(program.WaitFor(() => Connected(program, "i_green")));
+
+				// The grace period ends the link, and a request comes before it is down: the link
+				// starts again for it.
+				List<int> events = new List<int>();
+				AudioManager audio = ((Bluetooth)program.Get("bt")).AudioManager;
+				audio.GraceTime = 0;
+				program.OnUi(() => audio.Request(-9, (id, ev) => events.Add(ev)));
+				Assert.True(program.WaitFor(() => events.Count == 1));
+				program.OnUi(delegate
+				{
+					audio.Release(-9);
+					Thread.Sleep(500);
+					audio.Request(-9, (id, ev) => events.Add(ev));
+				});
+				Assert.True(program.WaitFor(() => events.Count == 2));
+				Assert.Equal(new[] { AudioManager.EV_AUDIO_STARTED, AudioManager.EV_AUDIO_STARTED }, events);
 			}
 		}
 
@@ -59,11 +77,22 @@ namespace ZenvaLio.Tests
 			using (Program program = new Program(headset: Jabra))
 			{
 				Assert.True(program.WaitFor(() => program.Status("skypeStatus") == "Skype: connected"));
-				program.BehindLicence();
-				Assert.True(program.WaitFor(() => Connected(program, "i_green")));
-				program.OnUi(() => program.Control<TabControl>("tabControl").SelectedIndex = 1);
+				// The headset list is filled from the configure and search threads.
+				Control.CheckForIllegalCrossThreadCalls = true;
 				ComboBox headsets = program.Control<ComboBox>("cb_headset");
-				Assert.True(program.WaitFor(() => headsets.Enabled && headsets.Items.Count == 3 && headsets.SelectedIndex == 1));
+				try
+				{
+					program.BehindLicence();
+					Assert.True(program.WaitFor(() => Connected(program, "i_green")));
+					// Emptied, so that only the list that opening the tab fills is waited for.
+					program.OnUi(() => headsets.Items.Clear());
+					program.OnUi(() => program.Control<TabControl>("tabControl").SelectedIndex = 1);
+					Assert.True(program.WaitFor(() => headsets.Enabled && headsets.Items.Count == 3 && headsets.SelectedIndex == 1));
+				}
+				finally
+				{
+					Control.CheckForIllegalCrossThreadCalls = false;
+				}
 				Assert.Equal("Plantronics Voyager(" + Plantronics + ")", program.Form.Invoke(new Func<object>(() => headsets.Items[2])));
 				Assert.Equal("Bluetooth Audio", program.Form.Invoke(new Func<object>(() => program.Control<ComboBox>("cb_audioDev").Text)));
 

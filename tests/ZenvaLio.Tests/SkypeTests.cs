@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -58,7 +60,18 @@ namespace ZenvaLio.Tests
 				Assert.True(program.WaitFor(() => program.Status("skypeStatus") == "Skype: disconnected" && program.ContactList().Length == 0));
 				program.Skype("signin");
 				Assert.True(program.WaitFor(() => program.Status("skypeStatus") == "Skype: connected" && program.ContactList().Length == 5));
+
+				// The link drops and comes back: the list loads again and the old ping thread ends.
+				Thread ping = PingThread(program);
+				program.Skype("signin");
+				Assert.True(program.WaitFor(() => PingThread(program) != ping && PingThread(program) != null && program.ContactList().Length == 5));
+				Assert.False(ping.IsAlive);
 			}
+		}
+
+		private static Thread PingThread(Program program)
+		{
+			return (Thread)typeof(Skype).GetField("pingThread", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(program.Get("skype"));
 		}
 
 		[Fact]

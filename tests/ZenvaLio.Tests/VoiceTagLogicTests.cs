@@ -74,9 +74,8 @@ namespace ZenvaLio.Tests
 
 			recording.RemoveNoise(6, false);
 
-			Assert.True(new AudioBlock16(new BinaryReader(new MemoryStream(recording[3].Data)), 1600).Energy < noise / 4);
-			double kept = new AudioBlock16(new BinaryReader(new MemoryStream(recording[7].Data)), 1600).Energy;
-			Assert.InRange(kept, voice * 0.8, voice * 1.1);
+			Assert.True(recording[3].Energy < noise / 4);
+			Assert.InRange(recording[7].Energy, voice * 0.8, voice * 1.1);
 		}
 	}
 }

@@ -114,6 +114,11 @@ namespace ZenvaLio.Tests
 				Skype skype = (Skype)program.Get("skype");
 				Assert.Equal("bob.stone", skype.CallManager.GetCallPartner(skype.CallManager.GetActiveCalls()[0]));
 				Assert.Equal(MainForm.S_OUTGOING_CALL, program.Get("state"));
+
+				// Carol is no longer a confirmed contact: her tag goes, and she is no longer tagged.
+				program.Skype("user carol.king BUDDYSTATUS 2");
+				Assert.True(program.WaitFor(() => !File.Exists(Profile + "carol.king.wav")));
+				Assert.False(((SkypeContactList)program.Get("contacts"))["carol.king"].VoiceTag);
 			}
 		}
 
