@@ -1035,10 +1035,7 @@ namespace ZenvaLio
 					if (play_bps ==8)
 						playBuffer[i]=127;
 					else
-						if (i%2==0)
-							playBuffer[i]=0;
-						else
-							playBuffer[i]=0;
+						playBuffer[i]=0;
 				}
 			}
 				

@@ -707,10 +707,7 @@ namespace ZenvaLio
                     }
                     else
                     {
-                        if (i % 2 == 0)
-                            soundBuffer[i] = ( 0 );
-                        else
-                            soundBuffer[i] = ( 0 );
+                        soundBuffer[i] = ( 0 );
                     }
                 }
             }
