@@ -6,31 +6,11 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.IO;
 using System.Threading;
-using System ;
-using System . Drawing ;
-using System . Collections ;
-using System . ComponentModel ;
-using System . Windows . Forms ;
-using System . Reflection ;
-
-using AxWMPLib ;
-
-using System . Threading ;
-using System . Runtime . InteropServices ;
-
-using System.IO;
-
-
-
-
-
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
-
 using System.Web.Services;
 using System.Web.Services.Protocols;
 
-
+using AxWMPLib;
 
 namespace ZenvaLio
 {
