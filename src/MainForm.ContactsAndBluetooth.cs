@@ -46,7 +46,7 @@ namespace ZenvaLio
         private void lv_contacts_SelectedIndexChanged ( object sender , System . EventArgs e )
         {
             if ( bt != null && bt . State != BluetoothState . NotPresent )
-                SetContextHelp ( 0 );
+                SetContextHelp ( CH_DEFAULT );
 
             if ( lv_contacts . SelectedIndices . Count == 0 )
             {
@@ -501,7 +501,7 @@ namespace ZenvaLio
             if ( tabControl . SelectedTab == userPrefPage && ! settingsInitialized )
                 InitializeSettings ( );
             if ( tabControl . SelectedTab == settingsPage )
-                SetContextHelp2 ( 0 );
+                SetContextHelp2 ( CH2_DEFAULT );
         }
 
 
@@ -754,55 +754,54 @@ namespace ZenvaLio
         #region Context methods
         private void SetContextHelp ( int what )
         {
-            // While the Skype-offline message (5) is shown, the Bluetooth messages 3 and 4 do not
-            // replace it.
-            if (currentHelp == 5)
-                if (what == 3 || what == 4) return;
+            // While the Skype-offline message is shown, the Bluetooth messages do not replace it.
+            if (currentHelp == CH_SKYPEDISCONNECTED)
+                if (what == CH_BTDISCONNECTED || what == CH_HSINIT) return;
 
             currentHelp = what;
             string contextString = "To set a voice tag, select one contact from the list on the left and press the record button.";
             switch (what)
             {
-                case 0:
+                case CH_DEFAULT:
                     contextString = "To set a voice tag, select one contact from the list on the left and press the record button.";
                     break;
-                case 1:
+                case CH_INVALIDVOICETAG:
                     contextString = "Watch voice tag strength indicator in top right corner and make sure it moves to indicate that sound is being recorded. Make sure the correct Bluetooth audio device and headset are set under 'Application settings'.";
                     break;
-                case 2:
+                case CH_NOMATCH:
                     contextString = "Speak clearly. Avoid  voice calling when there is significant background noise. Make sure different tags actually do sound different. Make sure you have set a voice tag for the person you wish to call.";
                     break;
-                case 3:
+                case CH_BTDISCONNECTED:
                     contextString = "Please activate Bluetooth on your computer by inserting your dongle and/or right-clicking on the Bluetooth symbol in the system tray and 'Enable bluetooth Radio'";
                     break;
-                case 4:
+                case CH_HSINIT:
                     contextString = "Please make sure your Bluetooth headset is turned on, within range of your computer and paired with your computer. To pair your headset, go to 'Application settings' and open the 'Pairing Wizard'. For instructions on how to put your headset in pairing mode, see manufacturer's instructions.";
                     break;
-                case 5:
+                case CH_SKYPEDISCONNECTED:
                     contextString = "You have signed off from Skype or closed the Skype application. Please restart Skype and/or sign in.";
                     break;
-                case 6:
+                case CH_NOVOICETAG:
                     contextString = "You do not have any voice tag defined. To take advantage of the full power of zenvalio you must define first some voice tags for your contacts.";
                     break;
-                case 7:
+                case CH_CONNECTING:
                     contextString = "Skype is connecting to the server. If Skype fails to connect, please check your internet connection or firewall.";
                     break;
-                case 8:
+                case CH_INIT:
                     contextString = "Skype application is not open or you are not logged on skype. Please turn on Skype and/or log in to skype account.";
                     break;
-                case 9:
+                case CH_RECORD:
                     contextString = "Speak clearly after the tone and ensure the new voice tag is different from other voice tags recorded. Minimize backround sounds. For best results, record voice tags with the same headset you intend to use for calling.";
                     break;
-                case 10:
+                case CH_PLAY:
                     contextString = "You can listen to your defined voice tags. If you want to record a new voice tag for a contact, please press the \"Remove\" button and then the \"Record\" button. ";
                     break;
-                case 11:
+                case CH_REMOVETAG:
                     contextString = "You have removed the voice tag for this contact. In order to record a new voice tag please select the contact froom the Contacts list, click the \"Record\" button and speak the name of the contact clearly.";
                     break;
-                case 12:
+                case CH_HSCONNECTED:
                     contextString = "Your Bluetooth headset is connected. Now, you can make and receive calls without being tied to your computer ";
                     break;
-                case 13:
+                case CH_HSAUDIO:
                     contextString = "You can now use the headset for voice tag recording or calls.";
                     break;
             }
@@ -821,28 +820,28 @@ namespace ZenvaLio
             string contextString = "To contact us or to report a problem, use the panel on the left.";
             switch ( what )
             {
-                case 0:
+                case CH2_DEFAULT:
                     contextString = "To contact us or to report a problem, use the panel on the left.";
                     break;
-                case 1:
+                case CH2_HELP:
                     contextString = "The complete knowledgebase relating to zenvalio is only a button press away.";
                     break;
-                case 2:
+                case CH2_FAQ:
                     contextString = "We have extracted the most frequently asked questions in this list. Press the FAQ button for access.";
                     break;
-                case 3:
+                case CH2_HELPDESK:
                     contextString = "As an extra service to our Gold users, we provide a 24/7 helpdesk managed by our Customer Support team. We guarantee we will respond to all queries from Gold users within maximum 48 hours.";
                     break;
-                case 4:
+                case CH2_FORUM:
                     contextString = "Learn from other users. Pass on your own tips.  Share your ideas for future improvements. Join the discussion on the forum.";
                     break;
-                case 5:
+                case CH2_REPORT:
                     contextString = "If you have exhausted all other sources but still have a problem, send us a brief description of the issue by following this link and our experts will investigate.";
                     break;
-                case 6:
+                case CH2_GETTING_STARTED:
                     contextString = "Use the connection wizard to configure your settings correctly.";
                     break;
-                case 7:
+                case CH2_EQUIPMENT:
                     contextString = "See the latest headsets and Bluetooth adaptors recommended for use with zenvalio.";
                     break;
             }
@@ -861,7 +860,7 @@ namespace ZenvaLio
 
         private void b_controlRecord_MouseHover ( object sender , System . EventArgs e )
         {
-            SetContextHelp ( 9 );
+            SetContextHelp ( CH_RECORD );
         }
         #endregion
 
@@ -869,7 +868,7 @@ namespace ZenvaLio
 
         private void b_playback_MouseHover ( object sender , System . EventArgs e )
         {
-            SetContextHelp ( 10 );
+            SetContextHelp ( CH_PLAY );
         }
         #endregion
 
@@ -877,7 +876,7 @@ namespace ZenvaLio
 
         private void lv_contacts_MouseHover ( object sender , System . EventArgs e )
         {
-            SetContextHelp ( 0 );
+            SetContextHelp ( CH_DEFAULT );
         }
         #endregion
 
@@ -960,7 +959,7 @@ namespace ZenvaLio
 
         private void bt_OnBTAvailable ( bool state )
         {
-            SetContextHelp(0);
+            SetContextHelp(CH_DEFAULT);
             Log.WriteLine( "BT-> Stack connected" );
             SetBTStatusText( "BT Device Connected" );
             bt_notstarted = false;
@@ -982,7 +981,7 @@ namespace ZenvaLio
             Icon = i_red;
             Log.WriteLine( "BT-> Stack disconnected" );
             SetBTStatusText("BT Device Disconnected");
-            SetContextHelp(3);
+            SetContextHelp(CH_BTDISCONNECTED);
             // Guards against stacking the same message box when the event repeats while it is
             // open.
             if (e0006visible)
@@ -996,7 +995,7 @@ namespace ZenvaLio
         {
             Log . WriteLine ( "BT-> Headset: Standby" );
             SetBTStatusText ( "HeadSet: connected" );
-            SetContextHelp(12);
+            SetContextHelp(CH_HSCONNECTED);
             SetState(1);
             if ( skype != null )
                 skype.SwitchToDefault ( );
@@ -1009,7 +1008,7 @@ namespace ZenvaLio
 
         private void bt_OnHeadsetDisconnected ( )
         {
-            SetContextHelp ( 4 );
+            SetContextHelp ( CH_HSINIT );
             if ( skype != null )
                 skype . StopCalls ( );
             Log.WriteLine( "BT-> Headset: Init" );

@@ -483,7 +483,7 @@ namespace ZenvaLio
 				return;
 			}
 			// reset the tooltip
-			SetContextHelp(8);
+			SetContextHelp(CH_INIT);
 			//automatic skype connection
 			if(skype==null)
 			{

@@ -32,7 +32,7 @@ namespace ZenvaLio
 
 			SetSkypeStatusText("Skype: connected");
 
-			SetContextHelp(0);
+			SetContextHelp(CH_DEFAULT);
 
 			// profileDir depends on the signed-in account, so it must be set before the profile is
 			// moved or loaded below.
@@ -108,7 +108,7 @@ namespace ZenvaLio
 			
 			balloonTimer.Stop();
 
-			SetContextHelp(5);
+			SetContextHelp(CH_SKYPEDISCONNECTED);
 
 
 			Log.WriteLine("Skype Event: disconnected");
@@ -645,7 +645,7 @@ namespace ZenvaLio
 
 			SetSkypeStatusText("Skype: connecting");
 	
-			SetContextHelp(7);
+			SetContextHelp(CH_CONNECTING);
 
 
 			BeginInvoke(new MethodDelegate(ClearLicenseLabel));
@@ -1132,7 +1132,7 @@ namespace ZenvaLio
 			if (result!=0 || fileSize<1024)
 			{
 				Log.WriteLine("RecordTag::Bluetooth.Create result="+result);
-				SetContextHelp(1);
+				SetContextHelp(CH_INVALIDVOICETAG);
 				MessageBox.Show(this,"Could not extract a viable voice tag, please try again. See help box for tips on how to set voice tags.","Warning",MessageBoxButtons.OK,MessageBoxIcon.Warning);
 
 				// remove tag files
@@ -1151,7 +1151,7 @@ namespace ZenvaLio
 			{
 				// record ok
 				s.VoiceTag=true;
-				SetContextHelp(0);
+				SetContextHelp(CH_DEFAULT);
 			}
 
 			// update contact status
@@ -1230,7 +1230,7 @@ namespace ZenvaLio
 		{
 			if (evCode==1) // active
 			{
-				SetContextHelp(9);
+				SetContextHelp(CH_RECORD);
 				BeginInvoke(new MethodDelegate(RecordTag));
 			}
 
@@ -1242,7 +1242,7 @@ namespace ZenvaLio
 
 		private void PlayTagFinished()
 		{
-			SetContextHelp(0);
+			SetContextHelp(CH_DEFAULT);
 			bt.AudioManager.Release(-4);
 			b_removetag.Enabled=true;
 			SetState(States.Idle);
@@ -1304,7 +1304,7 @@ namespace ZenvaLio
 		{
 			if (evCode==1) // active
 			{
-				SetContextHelp(10);
+				SetContextHelp(CH_PLAY);
 				BeginInvoke(new MethodDelegate(PlayTag));
 			}
 
@@ -1326,7 +1326,7 @@ namespace ZenvaLio
 			if (state==(int) States.Playing || state==(int)States.Tagging)
 				return;
 
-			SetContextHelp(11);
+			SetContextHelp(CH_REMOVETAG);
 
 			int si=lv_contacts.SelectedIndices[0];
 			string selected_id=(string) lv_contacts.Items[si].Tag;
@@ -1424,7 +1424,7 @@ namespace ZenvaLio
 			{
 				Log.WriteLine("IdentifyTagFinished::Bluetooth.Create result="+result);
 				StartPlay(new MethodDelegate(NoTagFinished),"ZenvaLio.Audio.error.wav");
-				SetContextHelp(2);
+				SetContextHelp(CH_NOMATCH);
 				return;
 			}	
 			// compare ceps with tags in profile dir
@@ -1482,15 +1482,15 @@ namespace ZenvaLio
 			else
 			{
 				StartPlay(new MethodDelegate(NoTagFinished),"ZenvaLio.Audio.error.wav");
-				SetContextHelp(2);
+				SetContextHelp(CH_NOMATCH);
 			}
 
 			if (best!=-1)
 				currentStatus.Text="Closest match: "+contacts[best].ToString(false)+"("+best_distance+")";
 
-			// With no eligible tags, help page 6 replaces the page set above.
+			// With no eligible tags, the no-voice-tag help replaces the page set above.
 			if (voicetagscount==0)
-				SetContextHelp(6);
+				SetContextHelp(CH_NOVOICETAG);
 		}
 
 		private void IdentifyBellFinished()
