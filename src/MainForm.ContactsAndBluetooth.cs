@@ -21,11 +21,11 @@ namespace ZenvaLio
 
         private void IdentifyAudioEvents ( int requestID , int evCode )
         {
-            // Called off the UI thread, so the work is marshalled with BeginInvoke. Code 1 starts
-            // identification; code 2 stops recording.
-            if ( evCode == 1 ) // OK can do
+            // Called off the UI thread, so the work is marshalled with BeginInvoke. Started audio
+            // starts identification; stopped audio stops recording.
+            if ( evCode == AudioManager . EV_AUDIO_STARTED )
                 BeginInvoke ( new MethodDelegate ( IdentifyTag ) , null );
-            if ( evCode == 2 )
+            if ( evCode == AudioManager . EV_AUDIO_STOPPED )
                 BeginInvoke ( new BoolDelegate ( StopRecord ) , new object [ ] { true } );
         }
 
@@ -249,7 +249,7 @@ namespace ZenvaLio
                 return;
             // Double-click calling works only from the idle states. Any state that is busy with
             // recording, playback, calls or ringing ignores it.
-            if ( state == 2 || state == 4 || state == 3 || state == 6 || state == 7 || state == 8 || state == 9 || state == 10 || state == 5 )
+            if ( state == S_RECORDTAG || state == S_PLAYTAG || state == S_IDENTIFY || state == S_INCOMING_CALL || state == S_OUTGOING_CALL || state == S_RINGING || state == S_BEFORECALL || state == S_PLAYIDENTIFIEDTAG || state == S_PLAYMATCH )
                 return;
 
             if ( lv_contacts . SelectedIndices . Count == 0 )
@@ -996,7 +996,7 @@ namespace ZenvaLio
             Log . WriteLine ( "BT-> Headset: Standby" );
             SetBTStatusText ( "HeadSet: connected" );
             SetContextHelp(CH_HSCONNECTED);
-            SetState(1);
+            SetState(S_STANDBY);
             if ( skype != null )
                 skype.SwitchToDefault ( );
             if ( i_green != null )
@@ -1034,7 +1034,7 @@ namespace ZenvaLio
             SetBTStatusText ( "HeadSet: connected" );
             if ( skype != null )
                 skype . StopCalls ( );
-            SetState ( 1 );
+            SetState ( S_STANDBY );
             if ( skype != null )
                 skype . SwitchToDefault ( );
             if ( i_green != null )
@@ -1059,7 +1059,7 @@ namespace ZenvaLio
         {
             Log.WriteLine( "BT-> Button Pressed" );
 
-            if ( state == 1 )
+            if ( state == S_STANDBY )
             {
                 // When another audio user is present, identification is skipped and the press is
                 // ignored.
@@ -1071,44 +1071,44 @@ namespace ZenvaLio
                 Identify ( );
             }
 
-            // State 10: the press stops playback and returns to idle.
-            if ( state == 10 )
+            // Playing the identified tag: the press stops playback and returns to idle.
+            if ( state == S_PLAYIDENTIFIEDTAG )
             {
                 StopPlay ( true );
-                SetState ( 1 );
-                bt.AudioManager.Release(-3);
+                SetState ( S_STANDBY );
+                bt.AudioManager.Release(-S_IDENTIFY);
             }
 
-            //from 6 and 7
-            if ( state == 6 || state == 7 )
+            // In a call, incoming or outgoing
+            if ( state == S_INCOMING_CALL || state == S_OUTGOING_CALL )
             {
                 if ( skype . VoiceMailID != "" )
                     skype . StopVoiceMail ( );
                 skype . StopCalls ( ); // even if intercepting call ...
             }
 
-            // State 8: the ringing tag stops, the audio link returns to Bluetooth, and the call is
+            // Ringing: the ringing tag stops, the audio link returns to Bluetooth, and the call is
             // accepted only with a valid license.
-            if ( state == 8 )
+            if ( state == S_RINGING )
             {
                 if ( ringingtag != "" )
                 {
                     StopPlay ( true );
                     ringingtag = "";
-                    bt.AudioManager.Release(-8);
+                    bt.AudioManager.Release(-S_RINGING);
                     skype.SwitchToBluetooth();
                 }
                 if ( ! licenseOK ) return;
-                SetState ( 6 );
+                SetState ( S_INCOMING_CALL );
                 IncomingCallsCounterInc ( );
                 skype . AcceptCall ( );
             }
 
-            // State 9: the press releases the audio and returns to idle.
-            if ( state == 9 )
+            // Before the call: the press releases the audio and returns to idle.
+            if ( state == S_BEFORECALL )
             {
-                bt.AudioManager.Release(-3);
-                SetState(1);
+                bt.AudioManager.Release(-S_IDENTIFY);
+                SetState(S_STANDBY);
             }
         }
 

@@ -426,14 +426,14 @@ namespace ZenvaLio
 
 			// An incoming call cancels any recording or playback in progress. The audio request is
 			// released under the negated state value before the ring request (-8) is made.
-			if (state==(int)States.Identifying || state==(int)States.Tagging)
+			if (state==States.Identifying || state==States.Tagging)
 			{
 				StopRecord(true);
 				bt.AudioManager.Release(-state);
 				SetState(States.Idle);
 			}
 
-			if (state==(int)States.Playing)
+			if (state==States.Playing)
 			{
 				StopPlay(true);
 				bt.AudioManager.Release(-state);
@@ -461,7 +461,7 @@ namespace ZenvaLio
 		
 			// Ringing starts only when the audio manager grants request -8, reported as event 1 in
 			// RingingAudioEvents.
-			bt.AudioManager.Request(-8,new AudioDelegate(RingingAudioEvents));
+			bt.AudioManager.Request(-States.Ringing,new AudioDelegate(RingingAudioEvents));
 		}
 
 		private void RingingTagStop()
@@ -500,11 +500,11 @@ namespace ZenvaLio
 
 		private void RingingAudioEvents(int requestID, int evCode)
 		{
-			if (evCode==1)
+			if (evCode==AudioManager.EV_AUDIO_STARTED)
 			{
 				BeginInvoke(new MethodDelegate(StartRinging));
 			}
-			if (evCode==2)
+			if (evCode==AudioManager.EV_AUDIO_STOPPED)
 			{
 				BeginInvoke(new MethodDelegate(StopRinging));
 			}
@@ -534,7 +534,7 @@ namespace ZenvaLio
 			{
 				StopPlay(true);
 				ringingtag="";
-				bt.AudioManager.Release(-8);
+				bt.AudioManager.Release(-States.Ringing);
 			}
 			
 			IncomingCallsCounterInc();
@@ -548,13 +548,13 @@ namespace ZenvaLio
 		{
 			// The call's audio request uses the call id as its request id. Event 1 routes Skype to
 			// the headset. Event 2 routes it back and ends that call.
-			if (evCode==1) // active
+			if (evCode==AudioManager.EV_AUDIO_STARTED)
 			{
 
 				skype.SwitchToBluetooth();
 			}
 
-			if (evCode==2) // stop
+			if (evCode==AudioManager.EV_AUDIO_STOPPED)
 			{
 				skype.SwitchToDefault();
 				skype.FinishCall(requestID.ToString());
@@ -574,7 +574,7 @@ namespace ZenvaLio
 			{
 				StopPlay(true);
 				ringingtag="";
-				bt.AudioManager.Release(-8);
+				bt.AudioManager.Release(-States.Ringing);
 			}
 			
 			bt.AudioManager.Release(call_id);
@@ -1099,7 +1099,7 @@ namespace ZenvaLio
 
 		private void RecordTagFinished()
 		{
-			bt.AudioManager.Release(-2); 
+			bt.AudioManager.Release(-States.Tagging); 
 
 			SkypeContact s=contacts[selected_id];
 
@@ -1194,9 +1194,9 @@ namespace ZenvaLio
 			if (bt.State==BluetoothState.Off)
 				return;
 
-			if (state==(int)States.Tagging || state==(int)States.Playing || state==(int)States.Identifying || state==(int)States.Checking 
-				|| state==(int)States.CallingOutgoing || state==(int)States.CallingIncoming || state==(int)States.Calling || state==(int) States.FinishingCall
-				|| state==(int) States.Ringing)
+			if (state==States.Tagging || state==States.Playing || state==States.Identifying || state==States.Checking 
+				|| state==States.CallingOutgoing || state==States.CallingIncoming || state==States.Calling || state==States.FinishingCall
+				|| state==States.Ringing)
 			{
 				// ignore button
 				return;
@@ -1210,7 +1210,7 @@ namespace ZenvaLio
 
 			// Recording starts only after request -2 is granted, through RecordTagAudioEvents.
 			// Because the grant arrives later, selected_id is set below before it is used.
-			bt.AudioManager.Request(-2,new AudioDelegate(RecordTagAudioEvents));
+			bt.AudioManager.Request(-States.Tagging,new AudioDelegate(RecordTagAudioEvents));
 
 			selected_index=lv_contacts.SelectedIndices[0];
 
@@ -1228,13 +1228,13 @@ namespace ZenvaLio
 		/// </summary>
 		private void RecordTagAudioEvents(int requestID, int evCode)
 		{
-			if (evCode==1) // active
+			if (evCode==AudioManager.EV_AUDIO_STARTED)
 			{
 				SetContextHelp(CH_RECORD);
 				BeginInvoke(new MethodDelegate(RecordTag));
 			}
 
-			if (evCode==2) // stop
+			if (evCode==AudioManager.EV_AUDIO_STOPPED)
 			{
 				BeginInvoke(new BoolDelegate(StopRecord),new object[]{true});
 			}
@@ -1243,7 +1243,7 @@ namespace ZenvaLio
 		private void PlayTagFinished()
 		{
 			SetContextHelp(CH_DEFAULT);
-			bt.AudioManager.Release(-4);
+			bt.AudioManager.Release(-States.Playing);
 			b_removetag.Enabled=true;
 			SetState(States.Idle);
 		}
@@ -1268,9 +1268,9 @@ namespace ZenvaLio
 				return;
 
 
-			if (state==(int)States.Tagging || state==(int)States.Playing || state==(int)States.Identifying || state==(int)States.Checking 
-				|| state==(int)States.CallingOutgoing || state==(int)States.CallingIncoming || state==(int)States.Calling || state==(int) States.FinishingCall
-				|| state==(int) States.Ringing)
+			if (state==States.Tagging || state==States.Playing || state==States.Identifying || state==States.Checking 
+				|| state==States.CallingOutgoing || state==States.CallingIncoming || state==States.Calling || state==States.FinishingCall
+				|| state==States.Ringing)
 			{
 				// ignore button
 				return;
@@ -1297,18 +1297,18 @@ namespace ZenvaLio
 
 
 
-			bt.AudioManager.Request(-4,new AudioDelegate(PlayTagAudioEvents));
+			bt.AudioManager.Request(-States.Playing,new AudioDelegate(PlayTagAudioEvents));
 		}
 
 		private void PlayTagAudioEvents(int requestID, int evCode)
 		{
-			if (evCode==1) // active
+			if (evCode==AudioManager.EV_AUDIO_STARTED)
 			{
 				SetContextHelp(CH_PLAY);
 				BeginInvoke(new MethodDelegate(PlayTag));
 			}
 
-			if (evCode==2) // stop
+			if (evCode==AudioManager.EV_AUDIO_STOPPED)
 			{
 				BeginInvoke(new BoolDelegate(StopPlay),new object[]{true});
 			}
@@ -1323,7 +1323,7 @@ namespace ZenvaLio
 				return;
 			}
 
-			if (state==(int) States.Playing || state==(int)States.Tagging)
+			if (state==States.Playing || state==States.Tagging)
 				return;
 
 			SetContextHelp(CH_REMOVETAG);
@@ -1351,7 +1351,7 @@ namespace ZenvaLio
 		}
 		private void Identify()
 		{
-			bt.AudioManager.Request(-3,new AudioDelegate(IdentifyAudioEvents));
+			bt.AudioManager.Request(-States.Identifying,new AudioDelegate(IdentifyAudioEvents));
 		}
 
 		private void WaitRecordError()
@@ -1366,13 +1366,13 @@ namespace ZenvaLio
 
 		private void BeforeCall()
 		{
-			bt.AudioManager.Release(-3);
+			bt.AudioManager.Release(-States.Identifying);
 			SetState(States.Calling);
 			
 			// BeforeCall runs on its own thread, so this 2 s pause does not block the UI. The
 			// state is checked again afterwards, so a change during the pause skips the call.
 			Thread.Sleep(2000);
-			if (state==(int) States.Calling)
+			if (state==States.Calling)
 			{
 				
 				if (licenseOK==false)
@@ -1406,7 +1406,7 @@ namespace ZenvaLio
 
 		private void NoTagFinished()
 		{
-			bt.AudioManager.Release(-3); 
+			bt.AudioManager.Release(-States.Identifying); 
 
 			SetState(States.Idle);
 		}
