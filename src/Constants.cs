@@ -52,7 +52,7 @@ namespace ZenvaLio
 	public enum SkypeAttachStatus
 	{
 		Success = 0,
-		PendingAuthorizaion = 1,
+		PendingAuthorization = 1,
 		Refused = 2,
 		NotAvailable = 3,
 		Available = 0x8001

@@ -984,11 +984,11 @@ namespace ZenvaLio
             SetContextHelp(CH_BTDISCONNECTED);
             // Guards against stacking the same message box when the event repeats while it is
             // open.
-            if (e0006visible)
+            if (btUnavailableShown)
                 return;
-            e0006visible = true;
+            btUnavailableShown = true;
             MessageBox.Show(this, "Your Bluetooth device (dongle) or Bluetooth stack application is not available. Please ensure dongle is correctly inserted in the USB port and/or start the Bluetooth stack application.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            e0006visible = false;
+            btUnavailableShown = false;
         }
 
         private void bt_OnHeadsetConnected ( )

@@ -1030,8 +1030,8 @@ namespace ZenvaLio
 			skype.ContactFocused += new SkypeContactFocusedHandler(skype_ContactFocused);
 			skype.CallDuration += new SkypeCallDurationHandler(skype_CallDuration);
 
-			skype.IncomingCall += new SkypeCallHandler( skype_IncomingCall2 );
-			skype.OutgoingCall += new SkypeCallHandler( skype_OutgoingCall2 );
+			skype.IncomingCall += new SkypeCallHandler( skype_IncomingCall );
+			skype.OutgoingCall += new SkypeCallHandler( skype_OutgoingCall );
 			skype.CallStarted += new IntDelegate( skype_CallStarted );
 			skype.CallFinished += new IntDelegate( skype_CallFinished );
 			skype.Refused += new SkypeEventHandler( skype_Refused );

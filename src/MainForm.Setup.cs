@@ -29,7 +29,7 @@ namespace ZenvaLio
 
 		#endregion
 
-		#region Profi;e Fields
+		#region Profile Fields
 
 		private string baseDir = Application.UserAppDataPath;
 		private string oldBaseDir = AppDomain.CurrentDomain.BaseDirectory;
@@ -86,7 +86,7 @@ namespace ZenvaLio
 		private bool askPairingShown = false;
 		private byte[] soundBuffer = null;
 		private int currentHelp = 0;
-		private bool e0006visible = false;
+		private bool btUnavailableShown = false;
 		private bool showNoUpdate = false;
 		
 		#endregion

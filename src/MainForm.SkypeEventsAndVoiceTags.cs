@@ -415,7 +415,7 @@ namespace ZenvaLio
 
 		}
     
-		private void skype_IncomingCall2(int call_id, string partner)
+		private void skype_IncomingCall(int call_id, string partner)
 		{
 			
 			if (bt==null)
@@ -510,7 +510,7 @@ namespace ZenvaLio
 			}
 		}
 		
-		private void skype_OutgoingCall2(int call_id, string partner)
+		private void skype_OutgoingCall(int call_id, string partner)
 		{
 			
 			if (bt==null)
@@ -691,7 +691,7 @@ namespace ZenvaLio
 			StringList names=Win32.GetAudioInDevices();
 
 			// The device index is found by matching the headset's audio device name. IndexOf
-			// presumably returns -1 if there is no match.
+			// returns -1 if there is no match.
 			int id=names.IndexOf(skype.BluetoothAudioDevice);
 
 			WaveFormat waveFormat=new WaveFormat(Configuration.SamplingRate,Configuration.BitsPerSample,1);

@@ -595,7 +595,7 @@ public class Skype: IDisposable
     {
         switch(theEventArgs.AttachStatus)
         {
-            case SkypeAttachStatus.PendingAuthorizaion:
+            case SkypeAttachStatus.PendingAuthorization:
                 if (SkypePendingAuthorizationEvent != null) 
                     SkypePendingAuthorizationEvent();
                 break;

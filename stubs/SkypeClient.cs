@@ -111,7 +111,7 @@ namespace ZenvaLio
 					Attach(SkypeAttachStatus.Refused);
 				else if (!attached)
 				{
-					Attach(SkypeAttachStatus.PendingAuthorizaion);
+					Attach(SkypeAttachStatus.PendingAuthorization);
 					if (access == "allowed")
 						Allow();
 				}
