@@ -151,8 +151,7 @@ namespace ZenvaLio
 			}
 
 			stream.Position = index;
-			int val = reader.ReadInt16();
-			return val;
+			return reader.ReadInt16();
 		}
 
 		override public double[] PowerSpectrum()

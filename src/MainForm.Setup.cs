@@ -523,8 +523,7 @@ namespace ZenvaLio
 				byte[] data=new byte[size];
 				sc.GetUserData(name,data,size);
 				MemoryStream ms=new MemoryStream(data,0,size,false);
-				Image img=Image.FromStream(ms);
-				return img;
+				return Image.FromStream(ms);
 			}
 			catch(Exception)
 			{
