@@ -178,7 +178,7 @@ namespace ZenvaLio
 			int result = bt_testAudioDeviceName( deviceName);
 			
 			// Only a native result of exactly 1 counts as a match; any other value is false.
-			return (result == 1 ? true : false);
+			return result == 1;
 		}
 
 		public AudioManager AudioManager

@@ -113,7 +113,7 @@ namespace ZenvaLio
 			}
 
 			//Determine if this message is a ZenvaLio event
-			switch((uint)(m.Msg))
+			switch(m.Msg)
 			{
 				case WM_BT_AVAILABLE:
 				{
