@@ -425,7 +425,7 @@ namespace ZenvaLio
 				return; // plugged but turnned off ?
 
 			// An incoming call cancels any recording or playback in progress. The audio request is
-			// released under the negated state value before the ring request (-8) is made.
+			// released under the negated state value before the ringing request is made.
 			if (state==States.Identifying || state==States.Tagging)
 			{
 				StopRecord(true);
@@ -459,8 +459,8 @@ namespace ZenvaLio
 				alternatetag="";
 			}
 		
-			// Ringing starts only when the audio manager grants request -8, reported as event 1 in
-			// RingingAudioEvents.
+			// Ringing starts only when the audio manager grants the ringing request, reported as audio
+			// started in RingingAudioEvents.
 			bt.AudioManager.Request(-States.Ringing,new AudioDelegate(RingingAudioEvents));
 		}
 
@@ -546,8 +546,8 @@ namespace ZenvaLio
 
 		private void CallAudioEvents(int requestID, int evCode)
 		{
-			// The call's audio request uses the call id as its request id. Event 1 routes Skype to
-			// the headset. Event 2 routes it back and ends that call.
+			// The call's audio request uses the call id as its request id. Audio started routes Skype
+			// to the headset; audio stopped routes it back and ends that call.
 			if (evCode==AudioManager.EV_AUDIO_STARTED)
 			{
 
@@ -1208,8 +1208,9 @@ namespace ZenvaLio
 				return;
 			}
 
-			// Recording starts only after request -2 is granted, through RecordTagAudioEvents.
-			// Because the grant arrives later, selected_id is set below before it is used.
+			// Recording starts only after the tagging request is granted, through
+			// RecordTagAudioEvents. Because the grant arrives later, selected_id is set below before it
+			// is used.
 			bt.AudioManager.Request(-States.Tagging,new AudioDelegate(RecordTagAudioEvents));
 
 			selected_index=lv_contacts.SelectedIndices[0];
@@ -1223,8 +1224,8 @@ namespace ZenvaLio
 
 	
 		/// <summary>
-		/// Event 1 means the audio was granted and event 2 means it was taken away. Work is posted
-		/// to the UI thread because these events may arrive from elsewhere.
+		/// Audio started means the audio was granted and audio stopped means it was taken away. Work
+		/// is posted to the UI thread because these events may arrive from elsewhere.
 		/// </summary>
 		private void RecordTagAudioEvents(int requestID, int evCode)
 		{
